@@ -1,0 +1,10 @@
+namespace SequenceEngine
+{
+    public enum PlayMode_Enum
+    {
+        MeVsComputer,
+        ComputerVsComputer,
+        MeVsYou,
+        YouVsMe,
+    }
+}
