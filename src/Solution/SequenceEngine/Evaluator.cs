@@ -811,7 +811,7 @@ namespace SequenceEngine
                 Card card = handToScore[0];
                 foreach (Board_Square bs in sequenceVector)
                 {
-                    if (bs.Status == Card.SquareStatus_Enum.None && !bs.IsAnchor && card.Match(bs))
+                    if (bs.Status == Card.SquareStatus_Enum.Open && !bs.IsAnchor && card.Match(bs))
                     {
                         score += 5;
                     }
