@@ -85,7 +85,7 @@ namespace SequenceEngine
         }
         else
         {
-          this.EvaluatePlayHand(Player1, player);
+          this.EvaluatePlayHand(player, Player1);
         }
       }
       if (TriggerPlayCard != null)
@@ -190,7 +190,7 @@ namespace SequenceEngine
 
       for (int startRow = 0; startRow < 7; startRow++)
       {
-        for (int startCol = 5; startCol < 10; startCol++)
+        for (int startCol = 4; startCol < 10; startCol++)
         {
           List<Board_Square> bs = new List<Board_Square>();
           for (int i = 0; (startRow + i) < 10 && (startCol - i) >= 0; i++)

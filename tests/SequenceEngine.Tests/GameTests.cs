@@ -126,7 +126,7 @@ namespace SequenceEngine.Tests
     [InlineData(1, new[] { 0, 0, 0, 1, 0, 2, 0, 3 }, 0, 4)]        // row, from a corner
     [InlineData(2, new[] { 0, 0, 1, 0, 2, 0, 3, 0 }, 4, 0)]        // column, a corner for Blue
     [InlineData(1, new[] { 1, 1, 2, 2, 3, 3, 4, 4 }, 5, 5)]        // NW-SE diagonal
-    [InlineData(1, new[] { 0, 5, 1, 4, 2, 3, 3, 2 }, 4, 1)]        // NE-SW diagonal
+    [InlineData(1, new[] { 0, 4, 1, 3, 2, 2, 3, 1 }, 4, 0)]        // NE-SW diagonal from (0,4)
     public void FiveInARowIsASequenceAndIsFrozen(int playerNumber, int[] ownSquares, int row, int col)
     {
       Game game = NewGame();
@@ -186,6 +186,60 @@ namespace SequenceEngine.Tests
       Assert.DoesNotContain(king, game.Player1.Hand);
       Assert.Equal(2, game.Player1.Hand.Count);
       Assert.Equal(89, game.CardsCount());
+    }
+
+    [Fact]
+    public void PlayerTwoRescoresItsOwnHandAfterADeadCardIsSwapped()
+    {
+      Game game = NewGame();
+      Tokens(game, Card.TokenColor_Enum.Blue, 4, 1, 4, 2, 4, 3, 4, 4);
+      Tokens(game, Card.TokenColor_Enum.Green, 8, 3);
+      HandCard(game.Player2, Card.SuitType_Enum.Hearts, Card.CardType_Enum.King);
+      HandCard(game.Player2, Card.SuitType_Enum.Spades, Card.CardType_Enum.Nine);
+      HandCard(game.Player1, Card.SuitType_Enum.Clubs, Card.CardType_Enum.Five);
+      game.Deck.Cards.Add(new Card(Card.SuitType_Enum.Hearts, Card.CardType_Enum.Two));
+      game.EvaluatePlayHand(game.Player2, game.Player1);
+
+      game.PlayCard(game.Player2, out string advice);
+
+      Assert.True(game.Player2CardPlayed.Match(new Card(Card.SuitType_Enum.Hearts, Card.CardType_Enum.Two)));
+      Assert.Equal(Card.TokenColor_Enum.Blue, game.Board.TokenColor(4, 5));
+      Assert.Equal(1, game.Player2.SequenceCount);
+      Assert.Null(game.Player1.RecommendedBestCard);
+    }
+
+    [Fact]
+    public void StaleScoresOfAnEarlierTurnAreNotChosen()
+    {
+      Game game = NewGame();
+      game.Player2.SequenceCount = 1;
+      Tokens(game, Card.TokenColor_Enum.Blue, 5, 1, 5, 2, 5, 3, 5, 4);
+      Tokens(game, Card.TokenColor_Enum.Green, 9, 8);
+      Card twoEyed = HandCard(game.Player1, Card.SuitType_Enum.Clubs, Card.CardType_Enum.TwoEyedJack);
+      twoEyed.SequenceScore = 900;
+      twoEyed.BoardRow = 9;
+      twoEyed.BoardCol = 8;
+      Card oneEyed = HandCard(game.Player1, Card.SuitType_Enum.Hearts, Card.CardType_Enum.OneEyedJack);
+
+      game.EvaluatePlayHand(game.Player1, game.Player2);
+
+      Assert.Same(oneEyed, game.Player1.BestCard);
+      Assert.Equal(Card.TokenColor_Enum.Blue, game.Board.TokenColor(oneEyed.BoardRow, oneEyed.BoardCol));
+    }
+
+    [Fact]
+    public void ATwoEyedJackBlocksOnASquareAndNotOnACorner()
+    {
+      Game game = NewGame();
+      game.Player2.SequenceCount = 1;
+      Tokens(game, Card.TokenColor_Enum.Blue, 0, 1, 0, 2, 0, 3);
+      Card jack = HandCard(game.Player1, Card.SuitType_Enum.Diamonds, Card.CardType_Enum.TwoEyedJack);
+      HandCard(game.Player1, Card.SuitType_Enum.Spades, Card.CardType_Enum.Nine);
+
+      game.EvaluatePlayHand(game.Player1, game.Player2);
+
+      Assert.Same(jack, game.Player1.BestCard);
+      Assert.Equal((0, 4), (jack.BoardRow, jack.BoardCol));
     }
 
     [Fact]

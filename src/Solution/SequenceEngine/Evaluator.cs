@@ -18,6 +18,10 @@ namespace SequenceEngine
 
         public void Score()
         {
+            foreach (Card card in Player.Hand)
+            {
+                card.SequenceScore = 0;
+            }
             foreach (Card oneEyedCard in Player.Hand.Where(c => c.Face == Card.CardType_Enum.OneEyedJack))
             {
                 oneEyedCard.IsAnchor = true;
@@ -202,7 +206,7 @@ namespace SequenceEngine
             {
                 for (int i = 0; i < 5; i++)
                 {
-                    if (sequenceScoreboard[i].TokenColor == Card.TokenColor_Enum.None)
+                    if (sequenceScoreboard[i].TokenColor == Card.TokenColor_Enum.None && !sequenceScoreboard[i].IsCorner)
                     {
                         if (!bestSpot.ContainsKey(sequenceScoreboard[i]))
                         {
