@@ -45,6 +45,11 @@ namespace SequenceEngine.Tests
       }
     }
 
+    private static void Git(string arguments)
+    {
+      Assert.Equal(0, GitStateHelper.ProcessDOSCommand("git", arguments, out string error, out string output));
+    }
+
     [Fact]
     public void SaveStateThenRestoreGameGivesTheSameGame()
     {
@@ -66,6 +71,55 @@ namespace SequenceEngine.Tests
       Assert.Equal(game.Player1.Hand.ConvertAll(c => c.ToString()), restored.Player1.Hand.ConvertAll(c => c.ToString()));
       Assert.Equal(game.Player2.Hand.ConvertAll(c => c.ToString()), restored.Player2.Hand.ConvertAll(c => c.ToString()));
       AssertSameBoard(game, restored);
+    }
+
+    [Fact]
+    public void GitIsInstalledAndTheInstallerReportsNoError()
+    {
+      Assert.True(GitStateHelper.IsGitInstalled());
+      string stubs = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../../stubs"));
+      Assert.True(string.IsNullOrWhiteSpace(GitStateHelper.InstallGit(stubs)));
+    }
+
+    [Fact]
+    public void AMovePushedByOnePlayerIsPulledAndRestoredByTheOther()
+    {
+      const string repo = "C:\\SequenceGameStates\\";
+      const string link = repo + "Game_Shared.json";
+      Git("init -q --bare remote.git");
+      foreach (string player in new[] { "a", "b" })
+      {
+        Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(tempFolder, player)).FullName);
+        Git("clone -q ../remote.git " + repo);
+        Git("-C " + repo + " config user.name " + player);
+        Git("-C " + repo + " config user.email " + player + "@example.com");
+        File.CreateSymbolicLink(link, repo + "/Game_Shared.json");
+      }
+      Directory.SetCurrentDirectory(Path.Combine(tempFolder, "a"));
+      Game game = new Game("Shared", false);
+      game.Deck.Shuffle();
+      game.StartPlay();
+      game.EvaluatePlayHand(game.Player1, game.Player2);
+      game.PlayCard(game.Player1, out string advice);
+      game.SaveState(3);
+      Assert.Equal(0, GitStateHelper.PushGameState(3, "Shared", out string pushMessage));
+      string saved = File.ReadAllText("C:\\Temp\\Sequences\\SequenceGame003.json");
+
+      Directory.SetCurrentDirectory(Path.Combine(tempFolder, "b"));
+      string pulled = GitStateHelper.PullGameState(3, "Shared", out string error, out string output);
+      Game restored = new Game("Shared", false).RestoreGame(3);
+
+      Assert.Equal(saved, pulled);
+      AssertSameBoard(game, restored);
+    }
+
+    [Fact]
+    public void PullGameStateWithoutARepositoryReturnsGitsError()
+    {
+      string pulled = GitStateHelper.PullGameState(1, "Lost", out string error, out string output);
+
+      Assert.Equal(string.Empty, pulled);
+      Assert.Contains("not a git repository", error);
     }
   }
 }
