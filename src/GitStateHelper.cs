@@ -52,9 +52,12 @@ namespace SequenceEngine
               }
             }
           }
-          stdErrorMsg = msgOutput;      // New not handled conditions
-          stdOutputMsg = msgError;
-          return string.Empty;
+          else
+          {
+            stdErrorMsg = msgOutput;      // New not handled conditions
+            stdOutputMsg = msgError;
+            return string.Empty;
+          }
         }
         // The pull succeeded - the repository file holds the most recent move
         string gameStateFile = STATEFILE + "Game_" + GameToken + ".json";

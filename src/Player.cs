@@ -129,7 +129,7 @@ namespace SequenceEngine
         {
           while (this.Hand.Count > 0)
           {
-            int best = 0;
+            int best = int.MinValue;
             int selectedIndx = -1;
             for (int i = 0; i < this.Hand.Count; i++)
             {

@@ -228,6 +228,34 @@ namespace SequenceEngine.Tests
     }
 
     [Fact]
+    public void AOneEyedJackTakesTheOpponentsMostValuableTokenOff()
+    {
+      Game game = NewGame();
+      game.Player2.SequenceCount = 1;
+      Tokens(game, Card.TokenColor_Enum.Blue, 5, 1, 5, 2, 5, 3, 5, 4, 6, 2, 7, 2);
+      Card jack = HandCard(game.Player1, Card.SuitType_Enum.Hearts, Card.CardType_Enum.OneEyedJack);
+
+      game.EvaluatePlayHand(game.Player1, game.Player2);
+
+      Assert.Same(jack, game.Player1.BestCard);
+      Assert.Equal((5, 2), (jack.BoardRow, jack.BoardCol)); // it also blocks (6,2),(7,2)
+    }
+
+    [Fact]
+    public void ATwoEyedJackGoesToItsBestSquare()
+    {
+      Game game = NewGame();
+      Tokens(game, Card.TokenColor_Enum.Green, 4, 2, 4, 3, 4, 4);
+      Card jack = HandCard(game.Player1, Card.SuitType_Enum.Clubs, Card.CardType_Enum.TwoEyedJack);
+
+      game.EvaluatePlayHand(game.Player1, game.Player2);
+      game.PlayCard(game.Player1, out string advice);
+
+      Assert.Equal((4, 5), (jack.BoardRow, jack.BoardCol));
+      Assert.Equal(Card.TokenColor_Enum.Green, game.Board.TokenColor(4, 5));
+    }
+
+    [Fact]
     public void ATwoEyedJackBlocksOnASquareAndNotOnACorner()
     {
       Game game = NewGame();
@@ -277,13 +305,14 @@ namespace SequenceEngine.Tests
       player.Draw(new Card(Card.SuitType_Enum.Spades, Card.CardType_Enum.Ace) { SequenceScore = 30 });
       player.Draw(new Card(Card.SuitType_Enum.Hearts, Card.CardType_Enum.King) { SequenceScore = 12 });
       player.Draw(new Card(Card.SuitType_Enum.Diamonds, Card.CardType_Enum.Ten) { SequenceScore = 0 });
+      player.Draw(new Card(Card.SuitType_Enum.Diamonds, Card.CardType_Enum.Nine) { SequenceScore = -1 });
 
       player.SortCards("...random");
-      Assert.Equal(new[] { 5, 30, 12, 0 }, player.Hand.Select(c => c.SequenceScore));
+      Assert.Equal(new[] { 5, 30, 12, 0, -1 }, player.Hand.Select(c => c.SequenceScore));
       player.SortCards("...best card");
-      Assert.Equal(new[] { 30, 12, 5, 0 }, player.Hand.Select(c => c.SequenceScore));
+      Assert.Equal(new[] { 30, 12, 5, 0, -1 }, player.Hand.Select(c => c.SequenceScore));
       player.SortCards("...suit");
-      Assert.Equal(new[] { Card.SuitType_Enum.Hearts, Card.SuitType_Enum.Spades, Card.SuitType_Enum.Diamonds, Card.SuitType_Enum.Clubs },
+      Assert.Equal(new[] { Card.SuitType_Enum.Hearts, Card.SuitType_Enum.Spades, Card.SuitType_Enum.Diamonds, Card.SuitType_Enum.Diamonds, Card.SuitType_Enum.Clubs },
         player.Hand.Select(c => c.Suit));
     }
 

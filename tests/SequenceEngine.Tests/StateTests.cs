@@ -81,21 +81,26 @@ namespace SequenceEngine.Tests
       Assert.True(string.IsNullOrWhiteSpace(GitStateHelper.InstallGit(stubs)));
     }
 
+    private const string repo = "C:\\SequenceGameStates\\";
+
+    /// <summary>
+    /// Makes the player's working folder, with a clone of remote.git and the link to its game file, the current folder.
+    /// </summary>
+    private void Join(string player)
+    {
+      Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(tempFolder, player)).FullName);
+      Git("clone -q ../remote.git " + repo);
+      Git("-C " + repo + " config user.name " + player);
+      Git("-C " + repo + " config user.email " + player + "@example.com");
+      File.CreateSymbolicLink(repo + "Game_Shared.json", repo + "/Game_Shared.json");
+    }
+
     [Fact]
     public void AMovePushedByOnePlayerIsPulledAndRestoredByTheOther()
     {
-      const string repo = "C:\\SequenceGameStates\\";
-      const string link = repo + "Game_Shared.json";
       Git("init -q --bare remote.git");
-      foreach (string player in new[] { "a", "b" })
-      {
-        Directory.SetCurrentDirectory(Directory.CreateDirectory(Path.Combine(tempFolder, player)).FullName);
-        Git("clone -q ../remote.git " + repo);
-        Git("-C " + repo + " config user.name " + player);
-        Git("-C " + repo + " config user.email " + player + "@example.com");
-        File.CreateSymbolicLink(link, repo + "/Game_Shared.json");
-      }
-      Directory.SetCurrentDirectory(Path.Combine(tempFolder, "a"));
+      Join("b");
+      Join("a");
       Game game = new Game("Shared", false);
       game.Deck.Shuffle();
       game.StartPlay();
@@ -111,6 +116,28 @@ namespace SequenceEngine.Tests
 
       Assert.Equal(saved, pulled);
       AssertSameBoard(game, restored);
+    }
+
+    [Fact]
+    public void APullStoppedByAnUncommittedMovePushesItAndReturnsTheState()
+    {
+      Git("init -q --bare remote.git");
+      Join("a");
+      Git("-C " + repo + " config pull.rebase true");
+      Game game = new Game("Shared", false);
+      game.StartPlay();
+      game.SaveState(3);
+      Assert.Equal(0, GitStateHelper.PushGameState(3, "Shared", out string pushMessage));
+      game.EvaluatePlayHand(game.Player1, game.Player2);
+      game.PlayCard(game.Player1, out string advice);
+      game.SaveState(4);
+      string saved = File.ReadAllText("C:\\Temp\\Sequences\\SequenceGame004.json");
+      File.WriteAllText(repo + "Game_Shared.json", saved);
+
+      string pulled = GitStateHelper.PullGameState(4, "Shared", out string error, out string output);
+
+      Assert.Equal(saved, pulled);
+      Assert.Equal(string.Empty, error);
     }
 
     [Fact]

@@ -75,7 +75,7 @@ namespace SequenceEngine
                                 {
                                     if (!b.IsFrozen && b.TokenColor == Opponent.TokenColor)
                                     {
-                                        tempScore += TakeOutScore(b);
+                                        tempScore = TakeOutScore(b);
                                         tempScore += corescore;
                                         corescore = 0; //avoids corner double count
                                         if (tempScore > score)
@@ -98,6 +98,7 @@ namespace SequenceEngine
                 case Card.CardType_Enum.TwoEyedJack:
                     card.IsSequence = false;
                     card.SequenceScore = 0;
+                    int bestRow = card.BoardRow, bestCol = card.BoardCol;
                     for (int row = 0; row < 10; row++)
                     {
                         for (int col = 0; col < 10; col++)
@@ -107,8 +108,14 @@ namespace SequenceEngine
                                 if (!Board.BoardSquare[row, col].IsCorner && !Board.BoardSquare[row, col].IsFrozen)
                                 {
                                     CardScorePosition(card, row, col);
-                                    card.SequenceScore = Board.BoardSquare[row, col].AllVectorScore +
+                                    int squareScore = Board.BoardSquare[row, col].AllVectorScore +
                                         Board.BoardSquare[row, col].Ring;
+                                    if (squareScore >= card.SequenceScore)
+                                    {
+                                        card.SequenceScore = squareScore;
+                                        bestRow = row;
+                                        bestCol = col;
+                                    }
                                     if (card.SequenceScore >= 1000)
                                     {
                                         break;
@@ -119,6 +126,8 @@ namespace SequenceEngine
                         if (card.IsSequence)
                             break;
                     }
+                    card.BoardRow = bestRow;
+                    card.BoardCol = bestCol;
                     if (Opponent.SequenceCount == 1 && !card.IsSequence)
                     {
                         List<List<Board_Square>> bsList = PotentialSequences(Opponent);
