@@ -152,24 +152,24 @@ namespace SequenceEngine
     {
       bool wasFrozen = false;
 
-      for (int row = 0; row < 10; row++)
+      for (int col = 0; col < 10; col++)
       {
         List<Board_Square> bs = new List<Board_Square>();
-        for (int col = 0; col < 10; col++)
+        for (int row = 0; row < 10; row++)
         {
-          bs.Add(this.Board.BoardSquare[col, row]);
+          bs.Add(this.Board.BoardSquare[row, col]);
         }
         wasFrozen = wasFrozen || FreezeFullVector(bs, bestCard);
 
       }
 
 
-      for (int col = 0; col < 10; col++)
+      for (int row = 0; row < 10; row++)
       {
         List<Board_Square> bs = new List<Board_Square>();
-        for (int row = 0; row < 10; row++)
+        for (int col = 0; col < 10; col++)
         {
-          bs.Add(this.Board.BoardSquare[col, row]);
+          bs.Add(this.Board.BoardSquare[row, col]);
         }
         wasFrozen = wasFrozen || FreezeFullVector(bs, bestCard);
 
@@ -256,8 +256,8 @@ namespace SequenceEngine
     private bool ExtendFrozenVector(List<Board_Square> longestSameColorVector)
     {
       bool vectorFrozen = longestSameColorVector.Count >= 5;
-      bool wasNo1Or2EyedJack = false;
-      int countNot1Or2EyedJack = 0;
+      bool enoughNotFrozenBefore = false;
+      int notFrozenBeforeCount = 0;
       if (vectorFrozen)
       {
         // At least 4 squares of the run must not have been frozen before.
@@ -265,13 +265,13 @@ namespace SequenceEngine
         {
           if (!square.IsFrozen)
           {
-            countNot1Or2EyedJack++;
+            notFrozenBeforeCount++;
           }
           square.IsFrozen = true;
         }
-        wasNo1Or2EyedJack = countNot1Or2EyedJack >= 4;
+        enoughNotFrozenBefore = notFrozenBeforeCount >= 4;
       }
-      return vectorFrozen && wasNo1Or2EyedJack;
+      return vectorFrozen && enoughNotFrozenBefore;
     }
     public int CardsCount()
     {
@@ -396,25 +396,25 @@ namespace SequenceEngine
         {
           bs_subSet.Add(maximalBSList[j]);
         }
-        Card trace1_wrong_Card_consumption = card.Clone(); // forces the counting of a 1eyed jack if needed - EvaluationTests.STATE21_ST_r05_c04
-        int TraceTarget1_FrozenSquares = 0;
+        Card unplacedCard = card.Clone(); // forces the counting of a 1eyed jack if needed
+        int frozenSquares = 0;
         foreach (Board_Square item in bs_subSet)
         {
-          TraceTarget1_FrozenSquares += item.IsFrozen ? 1 : 0;
+          frozenSquares += item.IsFrozen ? 1 : 0;
           int countSquare = (item.TokenColor == card.TokenColor || item.IsCorner) ? 1 : 0;
           bscount += countSquare;
-          if (trace1_wrong_Card_consumption != null && countSquare == 0) // only relevant when player cannot play
+          if (unplacedCard != null && countSquare == 0) // only relevant when player cannot play
           {
-            if((trace1_wrong_Card_consumption.Face == Card.CardType_Enum.TwoEyedJack && trace1_wrong_Card_consumption.BoardCol == item.Col && trace1_wrong_Card_consumption.BoardRow == item.Row) ||
-              (item.Face == trace1_wrong_Card_consumption.Face && item.Suit == trace1_wrong_Card_consumption.Suit))
+            if((unplacedCard.Face == Card.CardType_Enum.TwoEyedJack && unplacedCard.BoardCol == item.Col && unplacedCard.BoardRow == item.Row) ||
+              (item.Face == unplacedCard.Face && item.Suit == unplacedCard.Suit))
             {
               bscount++;
-              trace1_wrong_Card_consumption = null;
+              unplacedCard = null;
             }
             
           }
         }
-        if (bscount == 5 && TraceTarget1_FrozenSquares < 2)
+        if (bscount == 5 && frozenSquares < 2)
         {
           return 5;
         }
