@@ -329,34 +329,34 @@ namespace SequenceEngine
                     }
                 }
             }
-            //diagnomal_SE
-            for (int col = 0; col < 6; col++)
+            //diagonal_SE
+            for (int row = 0; row < 6; row++)
             {
-                for (int row = 0; row < 6; row++)
+                for (int col = 0; col < 6; col++)
                 {
                     List<Board_Square> sequenceScoreboard = new List<Board_Square>();
                     int opponentCounter = 0;
                     int frozenCounter = 0;
                     for (int i = 0; i < 5; i++)
                     {
-                        if (Board.BoardSquare[col + i, row + i].TokenColor == Player.TokenColor)
+                        if (Board.BoardSquare[row + i, col + i].TokenColor == Player.TokenColor)
                         {
                             break; //sequence is blocked
                         }
                         else
                         {
-                            if (Board.BoardSquare[col + i, row + i].IsFrozen)
+                            if (Board.BoardSquare[row + i, col + i].IsFrozen)
                             {
                                 frozenCounter++;
                             }
-                            if (Board.BoardSquare[col + i, row + i].IsCorner || Board.BoardSquare[col + i, row + i].TokenColor == opponent.TokenColor)
+                            if (Board.BoardSquare[row + i, col + i].IsCorner || Board.BoardSquare[row + i, col + i].TokenColor == opponent.TokenColor)
                             {
                                 opponentCounter++;
-                                sequenceScoreboard.Add(Board.BoardSquare[col + i, row + i]);
+                                sequenceScoreboard.Add(Board.BoardSquare[row + i, col + i]);
                             }
-                            if (!Board.BoardSquare[col + i, row + i].IsCorner && Board.BoardSquare[col + i, row + i].TokenColor == Card.TokenColor_Enum.None)
+                            if (!Board.BoardSquare[row + i, col + i].IsCorner && Board.BoardSquare[row + i, col + i].TokenColor == Card.TokenColor_Enum.None)
                             {
-                                sequenceScoreboard.Add(Board.BoardSquare[col + i, row + i]);
+                                sequenceScoreboard.Add(Board.BoardSquare[row + i, col + i]);
                             }
                         }
                     }
@@ -369,7 +369,7 @@ namespace SequenceEngine
                     }
                 }
             }
-            //diagnomal_NE
+            //diagonal_NE
             for (int row = 0; row < 6; row++)
             {
                 for (int col = 4; col < 10; col++)
@@ -808,7 +808,7 @@ namespace SequenceEngine
             {
                 score -= frozenTokenCounter * 10;
             }
-            score += cornerCounter * 2; //this value must be less than the diagnal
+            score += cornerCounter * 2; //this value must be less than the diagonal
 
             //look for an opening
             handToScore = new List<Card>();
