@@ -26,25 +26,25 @@ namespace SequenceEngine
       stdOutputMsg = string.Empty;
       try
       {
-        string msgOutput = string.Empty, msgError = string.Empty; // For compiler
+        string msgOutput, msgError;
         STATEFILE_Exists();
         int result = PullNewState(out msgOutput, out msgError);
         if (result != 0)
         {
           if(msgOutput.Contains("You have unstaged changes"))
           {
-            string pullMergeError1 = string.Empty;
-            result = PushGameState(state, GameToken, out pullMergeError1);         // handled
+            string pushErrorMsg;
+            result = PushGameState(state, GameToken, out pushErrorMsg);         // handled
             if (result != 0)
             {
-              stdErrorMsg = pullMergeError1;
+              stdErrorMsg = pushErrorMsg;
               stdOutputMsg = msgError;
               return string.Empty;
             }
             else
             {
-              int resultOfMerge_2 = PullNewState(out msgOutput, out msgError);
-              if (resultOfMerge_2 != 0)
+              result = PullNewState(out msgOutput, out msgError);
+              if (result != 0)
               {
                 stdErrorMsg = msgOutput;
                 stdOutputMsg = msgError;
@@ -75,12 +75,7 @@ namespace SequenceEngine
     /// <returns>exit code of the git pull</returns>
     public static int PullNewState(out string stdErrorMsg, out string stdOutputMsg)
     {
-      string errMsg = string.Empty;
-      string outputMsg = string.Empty;
-      int result = ProcessDOSCommand("cmd", "/c cd C:\\SequenceGameStates\\ && git pull", out errMsg, out outputMsg);
-      stdErrorMsg = errMsg;
-      stdOutputMsg = outputMsg;
-      return result;
+      return ProcessDOSCommand("cmd", "/c cd C:\\SequenceGameStates\\ && git pull", out stdErrorMsg, out stdOutputMsg);
     }
     /// <summary>
     /// This command enables a new move to be played. The saved state is copied to the repository,
