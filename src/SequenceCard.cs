@@ -91,20 +91,20 @@ namespace SequenceEngine
 
     public string ToString(bool Assist = false, bool ShowScore = false)
     {
-      string Suite = "♦";
+      string suitSymbol = "♦";
       if (Suit == SuitType_Enum.Clubs)
       {
-        Suite = "♣";
+        suitSymbol = "♣";
       }
       else if (Suit == SuitType_Enum.Spades)
       {
-        Suite = "♠";
+        suitSymbol = "♠";
       }
       else if (Suit == SuitType_Enum.Hearts)
       {
-        Suite = "❤\uFE0F";
+        suitSymbol = "❤\uFE0F";
       }
-      string cardName = this.Face.ToString() + " " + Suite;
+      string cardName = this.Face.ToString() + " " + suitSymbol;
       if (cardName.StartsWith("OneE") || cardName.StartsWith("TwoE"))
       {
         cardName = cardName.Substring(0, 7) + " " + cardName.Substring(cardName.Length - 1);
